@@ -278,13 +278,4 @@ public partial class app_frame_Default2 {
             return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
         }
     }
-
-    /// <summary>
-    /// ApplicationInstance property.
-    /// </summary>
-    protected global::ASP.global_asax ApplicationInstance {
-        get {
-            return ((global::ASP.global_asax)(this.Context.ApplicationInstance));
-        }
-    }
 }
