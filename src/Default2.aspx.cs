@@ -425,7 +425,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                         p_sy_report_sql_owner_id_dd.SelectedValue = Session["user_afrowid"].ToString();
                         p_sy_report_sql_owner_id.Value = Session["user_afrowid"].ToString();
                         txt_p_sy_report_sql_owner_id.Text = Session["userid"].ToString();
-
+                        p_sy_report_sql_report_base_id.Text = getSQLId();
                     }
                     else
                     {
@@ -436,9 +436,9 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                         LoadEditPage lrpObj = new LoadEditPage();
                         txt_p_sy_report_sql_owner_id.Text = lrpObj.GetUserIDFromAfrowid(dseInputInfo.Tables["p_sy_report_sql"].Rows[0]["owner_id"].ToString());
                         lrpObj = null;
+                        p_sy_report_sql_report_base_id.Text = dseInputInfo.Tables["p_sy_report_sql"].Rows[0]["report_base_id"].ToString();
 
                     }
-                    p_sy_report_sql_report_base_id.Text = dseInputInfo.Tables["p_sy_report_sql"].Rows[0]["report_base_id"].ToString();
                     p_sy_report_sql_created_at.Value = dseInputInfo.Tables["p_sy_report_sql"].Rows[0]["created_at"].ToString();
                     p_sy_report_sql_created_by.Value = dseInputInfo.Tables["p_sy_report_sql"].Rows[0]["created_by"].ToString();
                     
@@ -448,7 +448,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                     ScreenReader scr = new ScreenReader();
                     p_sy_report_sql_af_row_id.Value = scr.getHashKey();
                     p_sy_report_sql_report_base_id.Text= getSQLId();
-                    p_sy_report_sql_owner_id_dd.SelectedValue = Session["userafrowid"].ToString();
+                    p_sy_report_sql_owner_id_dd.SelectedValue = Session["user_afrowid"].ToString();
                     p_sy_report_sql_owner_id.Value = Session["user_afrowid"].ToString();
                     txt_p_sy_report_sql_owner_id.Text = Session["userid"].ToString();
                     

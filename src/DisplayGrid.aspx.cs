@@ -43,7 +43,7 @@ public partial class DisplayGrid : System.Web.UI.Page
 
         string query = "?pgs_id=" + HttpUtility.UrlEncode(pgs_id) + "&mn=" + HttpUtility.UrlEncode(mn);
         string editPage = new GenerateGrid().getEditPage(db, mn) + query;
-        DataRow[] controls = pageInfo.Tables["Control"].Select("control_id <> 'af_row_id'");
+        DataRow[] controls = pageInfo.Tables["Control"].Select("control_id <> 'af_row_id'", "af_row_id");
         StringBuilder html = new StringBuilder("<div class=\"pgform_title\">" +
             new PageIcons().geticontextfrompageset(pgs_id, 1) + "&nbsp;" + HttpUtility.HtmlEncode(pageInfo.Tables["Page"].Rows[0]["page_desc"]) + "</div>");
         html.Append("<table class=\"Grid\"><tr class=\"Grid_Header\"><th></th>");

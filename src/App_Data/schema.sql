@@ -32,15 +32,15 @@ insert into sy_obj values ('o_usr', '92', 'Users', 'sy_usr', 'user_id', 'u_admin
 insert into sy_pgs values ('ps_report_sql', 'ps_report_sql', 'Query for Report', '90', 'Images/report_small.gif', 'Images/report_large.gif');
 insert into sy_pg values ('pg_report_sql', 'p_sy_report_sql', 'ps_report_sql', 'sy_report_sql', '90',
     'Write the select statement behind a report. Parameters look like [name][table.field]=value.');
-insert into sy_pg_ctr values ('c1', 'pg_report_sql', 'af_row_id', 'Row Id', 'TX', '0');
-insert into sy_pg_ctr values ('c2', 'pg_report_sql', 'report_base_id', 'Report Id', 'NU', '1');
-insert into sy_pg_ctr values ('c3', 'pg_report_sql', 'report_base_name', 'Report Name', 'TX', '1');
-insert into sy_pg_ctr values ('c4', 'pg_report_sql', 'report_base_desc', 'Description', 'TX', '0');
-insert into sy_pg_ctr values ('c5', 'pg_report_sql', 'report_base_sql', 'Query', 'TX', '1');
-insert into sy_pg_ctr values ('c6', 'pg_report_sql', 'report_base_param', 'Parameters', 'TX', '0');
-insert into sy_pg_ctr values ('c7', 'pg_report_sql', 'primary_object_id', 'Primary Object', 'TX', '0');
-insert into sy_pg_ctr values ('c8', 'pg_report_sql', 'owner_id', 'Owner', 'TX', '1');
-insert into sy_pg_ctr values ('c9', 'pg_report_sql', 'created_at', 'Created At', 'DT', '0');
+insert into sy_pg_ctr values ('c01', 'pg_report_sql', 'af_row_id', 'Row Id', 'TX', '0');
+insert into sy_pg_ctr values ('c02', 'pg_report_sql', 'report_base_id', 'Report Id', 'NU', '1');
+insert into sy_pg_ctr values ('c03', 'pg_report_sql', 'report_base_name', 'Report Name', 'TX', '1');
+insert into sy_pg_ctr values ('c04', 'pg_report_sql', 'report_base_desc', 'Description', 'TX', '0');
+insert into sy_pg_ctr values ('c05', 'pg_report_sql', 'report_base_sql', 'Query', 'TX', '1');
+insert into sy_pg_ctr values ('c06', 'pg_report_sql', 'report_base_param', 'Parameters', 'TX', '0');
+insert into sy_pg_ctr values ('c07', 'pg_report_sql', 'primary_object_id', 'Primary Object', 'TX', '0');
+insert into sy_pg_ctr values ('c08', 'pg_report_sql', 'owner_id', 'Owner', 'TX', '1');
+insert into sy_pg_ctr values ('c09', 'pg_report_sql', 'created_at', 'Created At', 'DT', '0');
 insert into sy_pg_ctr values ('c10', 'pg_report_sql', 'created_by', 'Created By', 'TX', '0');
 
 insert into sy_mnu values ('mnu_report_sql', 'Query for Report', 'ps_report_sql', 'Default2.aspx');
