@@ -51,5 +51,5 @@ insert into sy_notes values ('n1', 'r1', 'First draft of the objects report.', '
 insert into sy_notes values ('n2', 'r1', 'Checked against the object list.', 'u_admin', '2026-01-07 09:00:00');
 
 insert into sy_var values ('v1', 'company', 'CO', 'Acme', 'Default Co');
-insert into sy_var values ('v2', 'max_report', 'DQ', 'select max(report_base_id) from sy_report_sql', '');
+insert into sy_var values ('v2', 'user_count', 'DQ', 'select count(*) from sy_usr', '');
 insert into sy_app_var values ('a1', 'region', 'North');

@@ -14,6 +14,11 @@ public class DynamicDisplayI
             if (c is WebControl)
             {
                 ((WebControl)c).Enabled = false;
+                if (c is ListControl)
+                {
+                    // Mono renders a disabled drop-down with a class only
+                    ((WebControl)c).Attributes["disabled"] = "disabled";
+                }
             }
             else if (c is HtmlInputControl || c is HtmlButton)
             {
