@@ -9,9 +9,11 @@ public class SecurityFilter
     private HDDatabase db = new HDDatabase();
     private string userKey = HttpContext.Current.Session["user_afrowid"].ToString();
 
-    private bool IsAdmin
+    private bool isAdmin;
+
+    public SecurityFilter()
     {
-        get { return db.GetColumnValue("select role_id from sy_usr where af_row_id = @usr", new SqlParameter("@usr", userKey)) == "admin"; }
+        isAdmin = db.GetColumnValue("select role_id from sy_usr where af_row_id = @usr", new SqlParameter("@usr", userKey)) == "admin";
     }
 
     private string QuotedKey
@@ -24,7 +26,7 @@ public class SecurityFilter
     /// </summary>
     public string QueryForAFAdmin()
     {
-        return IsAdmin ? "" : "owner_id = " + QuotedKey;
+        return isAdmin ? "" : "owner_id = " + QuotedKey;
     }
 
     /// <summary>
@@ -32,7 +34,7 @@ public class SecurityFilter
     /// </summary>
     public string QueryForCustodianFilter()
     {
-        if (IsAdmin || db.GetColumnValue("select count(*) from sy_usr where custodian_id = @usr", new SqlParameter("@usr", userKey)) == "0")
+        if (isAdmin || db.GetColumnValue("select count(*) from sy_usr where custodian_id = @usr", new SqlParameter("@usr", userKey)) == "0")
         {
             return "";
         }
