@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Collections;
+using System.Text.RegularExpressions;
 
 
 public partial class app_frame_Default2 : System.Web.UI.Page
@@ -57,10 +58,10 @@ public partial class app_frame_Default2 : System.Web.UI.Page
             }
         }
 
-        if (Request.QueryString["PK"] != null && Request.QueryString["pgs_id"] != null)
+        if (Request.QueryString["PK"] != null)
         {
             //MRU page security check
-            if (!(hdds.checkRecordAccess(Request.QueryString["PK"].ToString(), Request.QueryString["pgs_id"].ToString())))
+            if (!(hdds.checkRecordAccess(Request.QueryString["PK"].ToString(), strPageSetId)))
             {
                 lblMessage.Text = wrapItAsMessage("<img src=\"Images/info.gif\" alt=\"\"></img>&nbsp;" + 
                     "You do not have sufficient access permission.", true);
@@ -410,7 +411,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
 
         if (dseInputInfo.Tables["p_sy_report_sql"] != null)
         {
-            if (dseInputInfo.Tables["p_sy_report_sql"].Rows[0] != null)
+            if (dseInputInfo.Tables["p_sy_report_sql"].Rows.Count > 0)
             {
 
                 if (IsEdit)
@@ -572,42 +573,42 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                 return strmsg;
             }
             //check for insert
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("insert"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*insert", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;insert statements are not allowed.";
                 return strmsg;
             }
 
             //check for update
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("update"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*update", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;update statements are not allowed.";
                 return strmsg;
             }
 
             //check for delete
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("delete"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*delete", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;delete statements are not allowed.";
                 return strmsg;
             }
 
             //check for truncate
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("truncate"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*truncate", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;truncate statements are not allowed.";
                 return strmsg;
             }
 
             //check for alter
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("alter"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*alter", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;alter statements are not allowed.";
                 return strmsg;
             }
 
             //check for drop
-            if (p_sy_report_sql_report_base_sql.Text.Trim().ToLower().StartsWith("drop"))
+            if (Regex.IsMatch(p_sy_report_sql_report_base_sql.Text, @"(^|;)\s*drop", RegexOptions.IgnoreCase))
             {
                 strmsg = "<img src=\"Images/error.gif\" alt=\"Error\"></img>&nbsp;drop statements are not allowed.";
                 return strmsg;
@@ -714,15 +715,16 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                 lblMessage.Text = "";
                 cn = new SqlConnection(Session["dbcon"].ToString());
                 cn.Open();
-                cmd = new SqlCommand(strQry, cn);
+                cmd = new SqlCommand(strQry, cn, cn.BeginTransaction());
                 cmd.ExecuteNonQuery();
+                cmd.Transaction.Rollback();
                 cn.Close();
                 cmd.Dispose();
                 cn.Dispose();
                 cmd = null;
                 cn = null;
             }
-            else if (strQry.Contains("$") && strQry.Contains("#") && p_sy_report_sql_report_base_param.Text.Trim() == "")
+            else if ((strQry.Contains("$") || strQry.Contains("#")) && p_sy_report_sql_report_base_param.Text.Trim() == "")
             {
                 //variables used without parameter definitions
                 if (!checkVariables("$"))
@@ -745,8 +747,9 @@ public partial class app_frame_Default2 : System.Web.UI.Page
 
                 cn = new SqlConnection(Session["dbcon"].ToString());
                 cn.Open();
-                cmd = new SqlCommand(strTestQry, cn);
+                cmd = new SqlCommand(strTestQry, cn, cn.BeginTransaction());
                 cmd.ExecuteNonQuery();
+                cmd.Transaction.Rollback();
                 cn.Close();
                 cmd.Dispose();
                 cn.Dispose();
@@ -761,7 +764,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                 //remove the parameters key word
                 if (p_sy_report_sql_report_base_param.Text.ToLower().StartsWith("parameters"))
                 {
-                    rtran = p_sy_report_sql_report_base_param.Text.Replace("parameters", "");
+                    rtran = Regex.Replace(p_sy_report_sql_report_base_param.Text, "parameters", "", RegexOptions.IgnoreCase);
                 }
 
                 foreach (string object_id in rtran.Split(','))
@@ -798,8 +801,9 @@ public partial class app_frame_Default2 : System.Web.UI.Page
 
                 cn = new SqlConnection(Session["dbcon"].ToString());
                 cn.Open();
-                cmd = new SqlCommand(strQry, cn);
+                cmd = new SqlCommand(strQry, cn, cn.BeginTransaction());
                 cmd.ExecuteNonQuery();
+                cmd.Transaction.Rollback();
                 cn.Close();
                 cmd.Dispose();
                 cn.Dispose();

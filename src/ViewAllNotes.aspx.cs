@@ -35,9 +35,9 @@ public partial class ViewAllNotes : System.Web.UI.Page
                 return;
             }
         }
-        if (Request.QueryString["PK"] != null && Request.QueryString["pgs_id"] != null)
+        if (Request.QueryString["PK"] != null)
         {
-            if (!s.checkRecordAccess(Request.QueryString["PK"].ToString(), Request.QueryString["pgs_id"].ToString()))
+            if (!s.checkRecordAccess(Request.QueryString["PK"].ToString(), Request.QueryString["pgs_id"] ?? ""))
             {
                 tblcontrols.Visible = false;
                 lblmessage.Text = wrapItAsMessage("<img src=\"Images/info.gif\" alt=\"\"></img>&nbsp;You do not have sufficient access permission.", true);
@@ -58,8 +58,9 @@ public partial class ViewAllNotes : System.Web.UI.Page
                 api.CreateExpandedNotesSection(ref td_viewallnotes,
                                                 Request.QueryString["PK"].ToString());
             }
-            catch
+            catch (Exception ex)
             {
+                LogWriter.WriteLog("Error: CreateExpandedNotesSection : " + ex.Message);
             }
             finally
             {

@@ -34,6 +34,9 @@ public class JobTests
     {
         var page = Browser.SignIn("ann").Get(Browser.Editor).Click("btnCheck", ("p_sy_report_sql_report_base_sql", "select * from sy_obj"));
         Assert.Contains("Command(s) completed successfully.", page.Message);
+        page.Click("btnCheck", ("p_sy_report_sql_report_base_sql", "select * from sy_obj; create table made_by_check (a)"));
+        Assert.Contains("Command(s) completed successfully.", page.Message);
+        Assert.Contains("no such table: made_by_check", page.Click("btnCheck", ("p_sy_report_sql_report_base_sql", "select * from made_by_check")).Message);
     }
 
     [Fact]
@@ -106,6 +109,8 @@ public class JobTests
     [InlineData("ann", Browser.Editor + "&PK=r2")]
     [InlineData("dave", "ViewAllNotes.aspx?PK=r1&pgs_id=ps_report_sql&mn=mnu_report_sql")]
     [InlineData("ann", "ViewAllNotes.aspx?PK=r2&pgs_id=ps_report_sql&mn=mnu_report_sql")]
+    [InlineData("ann", "Default2.aspx?mn=mnu_report_sql&PK=r2")]
+    [InlineData("ann", "ViewAllNotes.aspx?PK=r2&mn=mnu_report_sql")]
     public void AccessRefused_ForMenuWithoutReadRightOrRecordOutsideUsersRows(string user, string url)
     {
         var page = Browser.SignIn(user).Get(url);

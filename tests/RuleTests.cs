@@ -14,6 +14,7 @@ public class RuleTests
     [InlineData("truncate table t select", "", "truncate statements are not allowed.")]
     [InlineData("alter table t select", "", "alter statements are not allowed.")]
     [InlineData("drop table t select", "", "drop statements are not allowed.")]
+    [InlineData("select * from sy_obj; delete from sy_notes", "", "delete statements are not allowed.")]
     [InlineData("select * from sy_obj where object_id = $p$", "parameters p[sy_obj.object_id]", "Parameters not defined properly.")]
     [InlineData("select * from sy_obj where object_id = $p$", "parameters [p][sy_obj].[object_id]", "Parameters not defined properly.")]
     [InlineData("select * from sy_obj", "parameters [p][sy_obj.object_id]", "Parameters not used in the SQL Query.")]
