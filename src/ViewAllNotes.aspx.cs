@@ -51,7 +51,6 @@ public partial class ViewAllNotes : System.Web.UI.Page
         {
             AddCancelButtons();
 
-            HDDatabase d = new HDDatabase();
             AdditionalPageInfo api = new AdditionalPageInfo();
             try
             {
@@ -90,7 +89,7 @@ public partial class ViewAllNotes : System.Web.UI.Page
             btn_cancel.Value = "Cancel";
             btn_cancel.Attributes.Add("onclick", "javascript:disableThis('ctl00_ContentPlaceHolder3_btn_cancel_top','Cancelling...');" +
                                                          " disableThis('ctl00_ContentPlaceHolder3_btn_cancel','Cancelling...');" +
-                                                         " window.location.href='" + navURL + "'"); ;
+                                                         " window.location.href='" + navURL + "'");
             td_cancelbottom.Controls.Add(btn_cancel);
 
         }
