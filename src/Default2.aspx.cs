@@ -1210,7 +1210,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                     }
                     else
                     {
-                        htSysVar = (Hashtable)HttpContext.Current.Session["SysVar"];
+                        htSysVar = (Hashtable)HttpContext.Current.Session["sysvar"];
                     }
                     if (htSysVar.Contains(hsParam[key].ToString()))
                     {

@@ -10,7 +10,7 @@ public partial class ViewAllNotes : System.Web.UI.Page
 {
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        Theme = Session["Theme"].ToString();
+        Theme = Session["theme"].ToString();
     }
 
     protected void Page_Load(object sender, EventArgs e)
