@@ -1029,7 +1029,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
         catch (Exception ex)
         {
             LogWriter.WriteLog("Error :getpageicons() " + ex.Message);
-            lblHeader.Text = "<img src=" + PageIcons.strdefaulticon.ToString() + "></img>&nbsp;" +
+            lblHeader.Text = "<img src=" + PageIcons.strdefaulticon + "></img>&nbsp;" +
                             lblHeader.Text;
         }
         finally
@@ -1271,7 +1271,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
                             value = db.GetColumnValue(mstp.ReplaceVariables(dr["sy_var_value"].ToString(), ref sysVar));
                             if (sysVar.Contains("{!" + dr["sy_var_name"].ToString() + "}"))
                             {
-                                if (value.ToLower() != sysVar["{!" + dr["sy_var_name"].ToString() + "}"].ToString().Trim() && value.ToString().Trim() != "")
+                                if (value.ToLower() != sysVar["{!" + dr["sy_var_name"].ToString() + "}"].ToString().Trim() && value.Trim() != "")
                                     sysVar["{!" + dr["sy_var_name"].ToString() + "}"] = value;
                             }
                             else
