@@ -1100,7 +1100,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
     {
         if (drpage != null)
         {
-            if (!Page.IsPostBack) { lblHeader.Text = lblHeader.Text + getTootipIcon(drpage); }
+            if (!Page.IsPostBack) { lblHeader.Text = lblHeader.Text + getTooltipIcon(drpage); }
 
             Literal ltr = new Literal();
             ltr.Text = getTooltipContent(drpage);
@@ -1108,7 +1108,7 @@ public partial class app_frame_Default2 : System.Web.UI.Page
         }
 
     }
-    private string getTootipIcon(DataRow droPage)
+    private string getTooltipIcon(DataRow droPage)
     {
         try
         {
